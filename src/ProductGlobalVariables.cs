@@ -1,0 +1,9 @@
+using DORVODOR.NetExceptions;
+
+namespace DORVODOR.CoreLib
+{
+    public static class ProductGlobalVariables
+    {
+        public static string DORVODOR_NAME = "DORVODOR";
+    }
+}
