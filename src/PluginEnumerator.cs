@@ -58,7 +58,7 @@ namespace DORVODOR.CoreLib
         {
             List<string> TypeInterfaceNames = GetTypeInterfaceNames();
 
-            foreach (var pluginName in LoaderDefinitionConfig.GetSubConfigKeys())
+            foreach (string pluginName in LoaderDefinitionConfig.GetSubConfigKeys())
             {
                 var pluginConfig = LoaderDefinitionConfig.GetSubConfig(pluginName);
                 //If our plugin configuration is missing a required interfaces tag, fill in a blank string.

@@ -43,7 +43,7 @@ namespace DORVODOR.CoreLib.Stub
 		
 		public virtual IInteropEnumerable GetKeys()
 		{
-			return new InteropEnumerable();
+			return new InteropEnumerable(dict.Keys);
 		}
 
 		

@@ -1,0 +1,12 @@
+namespace DORVODOR.CoreLib
+{
+    /// <summary>
+    /// Bitness of a Python interpreter's executable.
+    /// </summary>
+    public enum PythonBitness
+    {
+        x86,
+        x64,
+        Unknown,
+    }
+}
