@@ -52,6 +52,11 @@ namespace DORVODOR.CoreLib
             {
                 _lastProcess.Kill();
             }
+            if (_lastProcess != null)
+            {
+                _lastProcess.Dispose();
+                _lastProcess = null;
+            }
         }
         #endregion 
     }

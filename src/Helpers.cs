@@ -4,6 +4,7 @@ using System.Collections.Generic;
 using System.Data;
 using System.Linq;
 using System.IO;
+using System.Security;
 
 namespace DORVODOR.CoreLib {
 	/// <summary>
@@ -262,7 +263,7 @@ namespace DORVODOR.CoreLib {
             StringBuilder stbInnards = new StringBuilder();
             foreach (var item in dict)
             {
-                stbInnards.AppendFormat("<{0}><{1}>{2}</{1}><{3}>{4}</{3}></{0}>", pairElement, keyElement, item.Key, valueElement, item.Value);
+                stbInnards.AppendFormat("<{0}><{1}>{2}</{1}><{3}>{4}</{3}></{0}>", pairElement, keyElement, SecurityElement.Escape(Convert.ToString(item.Key)), valueElement, SecurityElement.Escape(Convert.ToString(item.Value)));
             }
             return stbInnards.ToString();
         }
@@ -351,7 +352,7 @@ namespace DORVODOR.CoreLib {
 		{
 			foreach (object o in e)
 			{
-				if (o.ToString() == comparator.ToString())
+				if (o != null && o.ToString() == comparator.ToString())
 					return true;
 			}
 			return false;
@@ -367,7 +368,7 @@ namespace DORVODOR.CoreLib {
 		{
 			foreach (object o in e)
 			{
-				if (o.ToString().Equals(comparator.ToString(), StringComparison.CurrentCultureIgnoreCase))
+				if (o != null && o.ToString().Equals(comparator.ToString(), StringComparison.CurrentCultureIgnoreCase))
 					return true;
 			}
 			return false;
@@ -555,9 +556,10 @@ namespace DORVODOR.CoreLib {
         public static bool ListsMatch<T>(List<T> list1, List<T> list2)
         {
             if (list1.Count != list2.Count) return false;
+            var unmatched = new List<T>(list2);
             foreach (var item in list1)
             {
-                if (!list2.Contains(item)) return false;
+                if (!unmatched.Remove(item)) return false;
             }
             return true;
         }

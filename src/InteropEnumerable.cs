@@ -38,8 +38,7 @@ namespace DORVODOR.CoreLib
         [DispId(-4)]
         public IEnumerator GetEnumerator()
         {
-            Reset();
-            return this;
+            return new InteropEnumerable { list = list };
         }
         public object Current { get { return GetCurrent(); } }
 
@@ -88,7 +87,7 @@ namespace DORVODOR.CoreLib
         {
             foreach (var x in list)
             {
-                if (x.ToString() == value)
+                if (x != null && x.ToString() == value)
                     return true;
             }
             return false;

@@ -97,7 +97,7 @@ namespace DORVODOR.CoreLib
         {
             if (checkPasswords)
             {
-                if (authtype.ToLower() == "login")
+                if (authtype != null && authtype.ToLower() == "login")
                 {
                     if (String.IsNullOrEmpty(password))
                     {
@@ -159,6 +159,7 @@ namespace DORVODOR.CoreLib
                 okToConnect = (!String.IsNullOrEmpty(server) && !String.IsNullOrEmpty(database) &&
                                !String.IsNullOrEmpty(username) && !String.IsNullOrEmpty(password));
             }
+            view.Dispose();
 
             return okToConnect;
         }

@@ -45,7 +45,8 @@ namespace DORVODOR.CoreLib.HelperFunctions
             }
             foreach (string key in inBoth)
             {
-                foreach (string newItem in second[key].Distinct(listValueComparer).Except(first[key], listValueComparer))
+                IEnumerable<string> secondList = second[second.Keys.First(secondKey => keyComparer.Equals(secondKey, key))];
+                foreach (string newItem in secondList.Distinct(listValueComparer).Except(first[key], listValueComparer))
                 {
                     if (newItems.ContainsKey(key))
                     {
@@ -56,7 +57,7 @@ namespace DORVODOR.CoreLib.HelperFunctions
                         newItems[key] = new List<string> { newItem };
                     }
                 }
-                foreach (string removedItem in first[key].Distinct(listValueComparer).Except(second[key], listValueComparer))
+                foreach (string removedItem in first[key].Distinct(listValueComparer).Except(secondList, listValueComparer))
                 {
                     if (removedItems.ContainsKey(key))
                     {

@@ -15,6 +15,7 @@ namespace DORVODOR.CoreLib.Tests
         {
             var e = new InteropEnumerable(new[] { "a", "b" });
             Assert.Equal(new object[] { "a", "b" }, e.Cast<object>());
+            Assert.Equal(4, (from x in e.Cast<object>() from y in e.Cast<object>() select x).Count());
 
             e.Reset();
             Assert.Equal("a", e.Next());
@@ -28,6 +29,7 @@ namespace DORVODOR.CoreLib.Tests
             Assert.False(e.ContainsString("d"));
             Assert.Equal(0, new InteropEnumerable().Count());
             Assert.Equal(0, new InteropEnumerable(null).Count());
+            Assert.False(new InteropEnumerable(new object[] { null, "a" }).ContainsString("b"));
         }
 
         [Fact]
@@ -40,6 +42,9 @@ namespace DORVODOR.CoreLib.Tests
             Assert.False(Helpers.EnumerableContains(e, "alpha"));
             Assert.True(Helpers.EnumerableContainsCaseInsensitive(e, "ALPHA"));
             Assert.False(Helpers.EnumerableContainsCaseInsensitive(e, "beta"));
+            var withNull = new InteropEnumerable(new object[] { null, "a" });
+            Assert.False(Helpers.EnumerableContains(withNull, "b"));
+            Assert.False(Helpers.EnumerableContainsCaseInsensitive(withNull, "b"));
             Assert.Equal(new List<string> { "x", "y" }, Helpers.InteropEnumerableToList(new InteropEnumerable(new[] { "x", "y" })));
         }
 
@@ -95,6 +100,7 @@ namespace DORVODOR.CoreLib.Tests
             Assert.Equal("k     v     \none     1     \n", CaptureConsole(() => Helpers.PrintDataTable(table)));
             Assert.Equal("a: 1\nb: 2\n", CaptureConsole(() => Helpers.PrintDictionary(dict)));
             Assert.Equal("<p><k>a</k><v>1</v></p><p><k>b</k><v>2</v></p>", Helpers.DictionaryToXml(dict, "p", "k", "v"));
+            Assert.Equal("<p><k>a&lt;b&gt;</k><v>x &amp; y</v></p>", Helpers.DictionaryToXml(new Dictionary<string, string> { { "a<b>", "x & y" } }, "p", "k", "v"));
         }
 
         [Fact]

@@ -83,6 +83,10 @@ namespace DORVODOR.CoreLib.Tests
             Assert.Equal(new[] { "gone", "kept" }, removed.Keys);
             Assert.Equal(new[] { "x" }, removed["gone"]);
             Assert.Equal(new[] { "a" }, removed["kept"]);
+
+            ListHelpers.DiffDictionariesOfLists(new Dictionary<string, IEnumerable<string>> { { "Kept", new[] { "a" } } }, new Dictionary<string, IEnumerable<string>> { { "kept", new[] { "b" } } }, out added, out removed, StringComparer.OrdinalIgnoreCase, StringComparer.Ordinal);
+            Assert.Equal(new[] { "b" }, added["Kept"]);
+            Assert.Equal(new[] { "a" }, removed["Kept"]);
         }
 
         [Fact]

@@ -56,8 +56,11 @@ namespace DORVODOR.CoreLib.Tests
         }
 
         [Fact]
-        public void WithoutPasswordCheckingNothingIsAsked()
+        public void WithoutPasswordCheckingOrLoginAuthtypeNothingIsAsked()
         {
+            var noAuthtype = new SQLServerConnectionsManager(LoginConfig("noauth-server", null));
+            Assert.Equal(0, AnswerLoginDialogs(noAuthtype.LoadParameters, true, "secret"));
+
             var manager = new SQLServerConnectionsManager(LoginConfig("unchecked-server"));
             manager.PasswordChecking = false;
             try
@@ -71,13 +74,13 @@ namespace DORVODOR.CoreLib.Tests
             Assert.False(SQLServerConnectionsCache.Instance.Contains("unchecked-server", "db", "user"));
         }
 
-        private static StubConfig LoginConfig(string server)
+        private static StubConfig LoginConfig(string server, string authtype = "login")
         {
             var config = new StubConfig();
             config.AddValue("server", server);
             config.AddValue("db", "db");
             config.AddValue("username", "user");
-            config.AddValue("authtype", "login");
+            if (authtype != null) { config.AddValue("authtype", authtype); }
             return config;
         }
 
