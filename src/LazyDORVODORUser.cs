@@ -76,16 +76,16 @@ namespace DORVODOR.CoreLib
         {
             get
             {
-                IServiceFactory dude = null;
+                IServiceFactory serviceFactory = null;
                 lock (_theLock)
                 {
                     if (__sf == null)
                     {
                         __sf = new ServiceFactoryClass();
                     }
-                    dude = __sf;
+                    serviceFactory = __sf;
                 }
-                return dude;
+                return serviceFactory;
             }
         }
         #endregion
