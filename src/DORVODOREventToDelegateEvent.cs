@@ -1,7 +1,6 @@
 #region
 
 using System;
-using System.Collections;
 using System.Linq;
 
 #endregion
@@ -29,7 +28,7 @@ namespace DORVODOR.CoreLib
             object[] objargs;
             if (args != null)
             {
-                objargs = ((IEnumerable)args).Cast<Object>().ToArray();
+                objargs = args.Cast<Object>().ToArray();
             }
             else
             {
